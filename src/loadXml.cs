@@ -1,0 +1,35 @@
+using System.IO;
+using System;
+using UnityEngine;
+using System.Xml.Serialization;
+
+/// <summary>
+/// Loads every chapter from e.xml in StreamingAssets into talk.instance before any Start runs.
+/// </summary>
+public class loadXml : MonoBehaviour {
+    private void Awake()
+    {
+        try
+        {
+            string path = Application.streamingAssetsPath;
+            //给路径赋值
+            string filename = "e.xml";
+            //给文件名赋值
+            XmlSerializer serializer = new XmlSerializer(typeof(talk));
+            //创建一个XmlSerializer在构造函数中为第一个参数传递了typeof(talk)
+            //以便该serializer知道处理类型
+            FileStream fileStream = new FileStream(path + "\\" + filename, FileMode.Open);
+            //创建一个文件流对象用来读取XML，路径和文件名作为参数
+            talk.instance = (talk)serializer.Deserialize(fileStream);
+            //关闭文件流
+            fileStream.Close();
+        }
+        catch (Exception e)
+        {
+            // Console output does not appear in the Unity log, so a failed load stays silent and
+            // talk.instance stays null.
+            Console.WriteLine(e.Message);
+            //控制台打出错误信息
+        }
+    }
+}
