@@ -18,7 +18,7 @@ public class loadXml : MonoBehaviour {
             XmlSerializer serializer = new XmlSerializer(typeof(talk));
             //创建一个XmlSerializer在构造函数中为第一个参数传递了typeof(talk)
             //以便该serializer知道处理类型
-            FileStream fileStream = new FileStream(path + "\\" + filename, FileMode.Open);
+            FileStream fileStream = new FileStream(Path.Combine(path, filename), FileMode.Open);
             //创建一个文件流对象用来读取XML，路径和文件名作为参数
             talk.instance = (talk)serializer.Deserialize(fileStream);
             //关闭文件流

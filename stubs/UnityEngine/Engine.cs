@@ -62,7 +62,7 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            for (int n = (int)Math.Round(seconds / FrameTime); n > 0 && !quitRequested; n--) Step();
+            for (int n = (int)Math.Round(seconds / FrameTime); n > 0; n--) Step();
         }
 
         /// <summary>One frame: Start, physics, Update, coroutines, layout, end of frame.</summary>

@@ -10,7 +10,13 @@ namespace UnityEngine.Events
     {
         event UnityAction calls;
         public void AddListener(UnityAction call) => calls += call;
-        public void Invoke() => calls?.Invoke();
+
+        /// <summary>An exception in a listener is logged and the others still run, as in the engine.</summary>
+        public void Invoke()
+        {
+            foreach (UnityAction call in calls?.GetInvocationList() ?? new System.Delegate[0])
+                try { call(); } catch (System.Exception e) { Debug.Log(e); }
+        }
     }
 }
 
