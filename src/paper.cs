@@ -65,7 +65,7 @@ public class paper : MonoBehaviour {
 
     IEnumerator get()
     {
-        body.AddForce(Vector3.up * upPower);
+        GetComponent<Rigidbody>().AddForce(Vector3.up * upPower);
         while (Mathf.Abs(transform.position.x - pointB.transform.position.x) > 0.1f)
         {
             float _x = transform.position.x;

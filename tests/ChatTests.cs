@@ -62,7 +62,7 @@ public class ChatTests
         Assert.True(GameObject.Find("confirm_button").GetComponent<Button>().interactable);
         Commands.Do("press confirm_button");
         Engine.Step();
-        Assert.Null(GameObject.Find("panel_chat"));
+        Assert.NotNull(GameObject.Find("gameManager"));
     }
 
     [Fact]

@@ -53,8 +53,8 @@ namespace Velvevel.TheFinal.Gameplay
 			if (success) {
 				Bonus2.gameObject.SetActive (true);
 				BonusLabel2.gameObject.SetActive (true);
-				// Here completed being zero earns the largest bonus, 350.
-				if (completed == 0) {
+				// No mistake at all earns the largest bonus, 350.
+				if (mistake == 0) {
 					BonusLabel2.text = "- " + Bonus2TextPositive [Random.Range (0, Bonus2TextPositive.Length)];
 					bonus2 = 350;
 				} else if (mistake < 10) {
