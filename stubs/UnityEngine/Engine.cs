@@ -42,9 +42,9 @@ namespace UnityEngine
         public static void Load(int buildIndex)
         {
             pendingScene = -1;
-            foreach (var go in objects.ToList())
+            foreach (var root in Roots.Where(o => o.active)) Disable(root);
+            foreach (var go in objects)
             {
-                if (!go.prefab && go.activeInHierarchy) Disable(go);
                 go.destroyed = true;
                 foreach (var c in go.components) c.destroyed = true;
             }
