@@ -87,7 +87,8 @@ namespace UnityEngine
             clicked = false;
         }
 
-        static List<T> Live<T>() => objects.Where(o => !o.prefab && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
+        /// <summary>The components of type T on the scene's active objects.</summary>
+        internal static List<T> Live<T>() => objects.Where(o => !o.prefab && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
 
         static void StartPending()
         {

@@ -195,16 +195,15 @@ namespace UnityEngine
         {
             RaycastHit2D hit = default;
             float nearest = float.MaxValue;
-            foreach (var go in Engine.objects.Where(o => !o.prefab && o.activeInHierarchy))
-                foreach (var box in go.components.OfType<BoxCollider2D>())
-                {
-                    Vector3 c = box.transform.position;
-                    float enter = 0, exit = float.MaxValue;
-                    if (!Slab(origin.x, direction.x, c.x, box.size.x / 2, ref enter, ref exit) ||
-                        !Slab(origin.y, direction.y, c.y, box.size.y / 2, ref enter, ref exit) || enter > nearest) continue;
-                    nearest = enter;
-                    hit.collider = box;
-                }
+            foreach (var box in Engine.Live<BoxCollider2D>())
+            {
+                Vector3 c = box.transform.position;
+                float enter = 0, exit = float.MaxValue;
+                if (!Slab(origin.x, direction.x, c.x, box.size.x / 2, ref enter, ref exit) ||
+                    !Slab(origin.y, direction.y, c.y, box.size.y / 2, ref enter, ref exit) || enter > nearest) continue;
+                nearest = enter;
+                hit.collider = box;
+            }
             return hit;
         }
 
