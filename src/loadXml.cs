@@ -18,17 +18,18 @@ public class loadXml : MonoBehaviour {
             XmlSerializer serializer = new XmlSerializer(typeof(talk));
             //创建一个XmlSerializer在构造函数中为第一个参数传递了typeof(talk)
             //以便该serializer知道处理类型
-            FileStream fileStream = new FileStream(Path.Combine(path, filename), FileMode.Open);
-            //创建一个文件流对象用来读取XML，路径和文件名作为参数
-            talk.instance = (talk)serializer.Deserialize(fileStream);
-            //关闭文件流
-            fileStream.Close();
+            using (FileStream fileStream = new FileStream(Path.Combine(path, filename), FileMode.Open))
+            {
+                //创建一个文件流对象用来读取XML，路径和文件名作为参数
+                talk.instance = (talk)serializer.Deserialize(fileStream);
+                //关闭文件流
+                fileStream.Close();
+            }
         }
         catch (Exception e)
         {
-            // Console output does not appear in the Unity log, so a failed load stays silent and
-            // talk.instance stays null.
-            Console.WriteLine(e.Message);
+            // A failed load is logged, and talk.instance stays null.
+            Debug.LogError(e.Message);
             //控制台打出错误信息
         }
     }

@@ -25,6 +25,8 @@ public class menuManager : MonoBehaviour {
     }
 
     public void begin() {
+        // The chat panel shows from the first click on, so a click during the fade starts nothing.
+        if (chatting.activeSelf) return;
         chatting.SetActive(true);
 
         StartCoroutine(beginning());

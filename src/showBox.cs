@@ -55,7 +55,8 @@ public class showBox : MonoBehaviour {
         {
             // The first character marks the speaker: A and B are others, C is the player and gets
             // the typing cue and sound first, and any other line is shown whole in parentheses. An
-            // empty line throws here.
+            // empty line is skipped.
+            if (chap.dialog[i].Length == 0) continue;
             if (chap.dialog[i].Substring(0, 1) == "C")
             {
                 yield return new WaitForSeconds(chatSpeed);

@@ -41,6 +41,8 @@ public class ChatTests
         Engine.Step();
         Assert.Null(GameObject.Find("roll"));
         Commands.Do("press start");
+        Engine.Step();
+        Commands.Do("press start");
         Engine.Run(3);
         Assert.Null(GameObject.Find("panel_begin"));
         Assert.Equal(-400, GameObject.Find("_background").transform.localPosition.x, 0);
@@ -66,13 +68,17 @@ public class ChatTests
     }
 
     [Fact]
-    public void TheEpiloguePlaysChapterTwoByItself()
+    public void TheEpiloguePlaysChapterTwoByItselfSkippingAnEmptyLine()
     {
         Scenes.Register();
         Engine.Load(2);
+        talk.chapter chapter = talk.instance.getChap(2);
+        string[] lines = chapter.dialog;
+        chapter.dialog = lines.Prepend(string.Empty).ToArray();
         Engine.Run(0.5f);
         Assert.Empty(Bubbles());
         Engine.Run(15);
+        chapter.dialog = lines;
         AssertChapter(2);
     }
 

@@ -80,6 +80,12 @@ public class ClassroomTests
         Commands.Do("press submit");
         Assert.Equal("100", Shown("scorePanel"));
         Until(() => GameObject.Find("receive") != null, 5);
+
+        Commands.Do("press receive");
+        Commands.Do("wait 0.5");
+        Commands.Do("press confirm");
+        Engine.Step();
+        Assert.InRange(GameObject.Find("mainCamera").transform.position.y, -1.9f, -1.1f);
     }
 
     [Fact]

@@ -12,6 +12,7 @@ namespace Velvevel.TheFinal.Gameplay{
         public float speed = 1f;
         float t;
         int lastPoint, currentPoint;
+        Vector3 from;
 
         bool playing;
         
@@ -28,9 +29,10 @@ namespace Velvevel.TheFinal.Gameplay{
             currentPoint = index;
         }
 
-        // A second call while gliding only resets t. The running coroutine reads both indices
-        // every frame, so it retargets without a second coroutine. An out-of-range index keeps the
-        // old points but still replays the glide.
+        // A second call while gliding only resets t and glides on from where the camera is. The
+        // running coroutine reads the start and the target every frame, so it retargets without a
+        // second coroutine. An out-of-range index keeps the old target but still replays the glide.
+        from = MainCam.transform.position;
         if( !playing )          StartCoroutine( tween() );
         else            t = 0f;
     }
@@ -42,7 +44,7 @@ namespace Velvevel.TheFinal.Gameplay{
             // The clamp makes the last frame land exactly at 1, so the camera ends on the point.
             // With speed 1 a glide takes about one second.
             t = Mathf.Clamp(t + Time.deltaTime * speed, 0f, 1f);
-            MainCam.transform.position = Vector3.Lerp(CamPoint[lastPoint].position, CamPoint[currentPoint].position, curve.Evaluate(t));
+            MainCam.transform.position = Vector3.Lerp(from, CamPoint[currentPoint].position, curve.Evaluate(t));
             yield return new WaitForEndOfFrame();
         }
         playing = false;

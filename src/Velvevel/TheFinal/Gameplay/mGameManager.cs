@@ -70,8 +70,8 @@ namespace Velvevel.TheFinal.Gameplay
 			// Subtracts no more than what remains, so gameTime stops at zero and never goes
 			// negative.
 			gameTime -= Mathf.Min (Time.deltaTime, gameTime);
-			// Shows the ceiling of remaining time, so 0.4 seconds left reads 1.
-			timePanel.text = ((int)gameTime + 1).ToString();
+			// Shows the ceiling of remaining time, so 0.4 seconds left reads 1 and none left reads 0.
+			timePanel.text = Mathf.CeilToInt(gameTime).ToString();
 			// isTimeUp keeps the game-over flow from running more than once.
 			if (gameTime <= 0 && !isTimeUp) {
 				isTimeUp = true;
@@ -83,9 +83,12 @@ namespace Velvevel.TheFinal.Gameplay
 		}
 
 		/// <summary>
-		/// Detection marks failure, which hides the second bonus on the end screen.
+		/// Detection marks failure, which hides the second bonus on the end screen, and ends the
+		/// round as the time-up does, once.
 		/// </summary>
 		void onDetected (){
+			if (isTimeUp) return;
+			isTimeUp = true;
 			success = false;
 			ShowGameOverMenu ();
 		}
