@@ -22,9 +22,8 @@ public class loadXml : MonoBehaviour {
             {
                 //创建一个文件流对象用来读取XML，路径和文件名作为参数
                 talk.instance = (talk)serializer.Deserialize(fileStream);
-                //关闭文件流
-                fileStream.Close();
             }
+            //using 结束时关闭文件流
         }
         catch (Exception e)
         {

@@ -11,7 +11,7 @@ namespace Velvevel.TheFinal.Gameplay{
         public AnimationCurve curve;
         public float speed = 1f;
         float t;
-        int lastPoint, currentPoint;
+        int currentPoint;
         Vector3 from;
 
         bool playing;
@@ -19,13 +19,11 @@ namespace Velvevel.TheFinal.Gameplay{
     void Start()
     {
         currentPoint = startPoint;
-        lastPoint = currentPoint;
         MainCam.transform.position = CamPoint[currentPoint].position;
     }
 
     public void switchPosition(int index){
         if(index >= 0 && index < CamPoint.Length){
-            lastPoint = currentPoint;
             currentPoint = index;
         }
 
