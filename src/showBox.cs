@@ -72,7 +72,7 @@ public class showBox : MonoBehaviour {
             }
             // Created before the switch, so an unknown speaker still gets a bubble with the
             // default colour.
-            GameObject cb = (GameObject)Instantiate(chattingBox);
+            GameObject cb = Instantiate(chattingBox);
             cb.transform.SetParent(rollRt.transform);
             cb.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
             // One frame lets the bubble's Start find its text before prinf is called.

@@ -82,7 +82,7 @@ namespace Velvevel.TheFinal.Gameplay
 			// Aim spread grows with cursorScale, so a cursor far from the valid zone misses more
 			// often.
 			Vector3 offset = new Vector3(Random.Range(-0.3f * cursorScale,0.3f * cursorScale), Random.Range(-0.3f * cursorScale,0.3f * cursorScale), 0);
-			RaycastHit2D hit = Physics2D.Raycast((Vector2)(transform.position + offset),Vector2.up);
+			RaycastHit2D hit = Physics2D.Raycast(transform.position + offset,Vector2.up);
 			audioSource.PlayOneShot (fling);
 			// A hit on any 2D collider counts as success; the ray runs upward from the jittered
 			// point.

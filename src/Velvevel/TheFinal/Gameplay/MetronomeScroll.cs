@@ -93,7 +93,7 @@ namespace Velvevel.TheFinal.Gameplay
 				// No reusable column was found, so the pool grows by one.
 				if (!recycle)
 				{
-					GameObject newColumn = Instantiate(prefabColumn) as GameObject;
+					GameObject newColumn = Instantiate(prefabColumn);
 					newColumn.name = "Column" + columnList.Count.ToString();
 					newColumn.transform.SetParent(this.transform);
 					newColumn.transform.localPosition = new Vector3(thisRT.sizeDelta.x / 2 - posOffset.x, 0, 0);
@@ -106,7 +106,7 @@ namespace Velvevel.TheFinal.Gameplay
 			}
 			else
 			{
-				GameObject newColumn = Instantiate(prefabColumn) as GameObject;
+				GameObject newColumn = Instantiate(prefabColumn);
 				newColumn.name = "Column" + columnList.Count.ToString();
 				newColumn.transform.SetParent(this.transform);
 				newColumn.transform.localPosition = new Vector3(thisRT.sizeDelta.x / 2 - posOffset.x, 0, 0);

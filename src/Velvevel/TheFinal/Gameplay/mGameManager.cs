@@ -122,7 +122,7 @@ namespace Velvevel.TheFinal.Gameplay
 				_score += 100;
 				// Accuracy divides correct answers by the total question count, not by answers
 				// given so far.
-				accuracy = (float)correct / (float)QuestionAnswers.Length;
+				accuracy = (float)correct / QuestionAnswers.Length;
 				scorePanel.text = _score.ToString ();
 				// The question advances whether or not the answer is right, so each question gets
 				// one attempt.
