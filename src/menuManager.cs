@@ -48,8 +48,7 @@ public class menuManager : MonoBehaviour {
 
         while (Mathf.Abs(background.transform.localPosition.x - -400f) > 0.1f)
         {
-            float _x = background.transform.localPosition.x;
-            _x = Mathf.Lerp(background.transform.localPosition.x, -400f, 0.1f);
+            float _x = Mathf.Lerp(background.transform.localPosition.x, -400f, 0.1f);
             background.transform.localPosition = new Vector3(_x, background.transform.localPosition.y, 0f);
             yield return new WaitForEndOfFrame();
         }

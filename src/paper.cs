@@ -51,10 +51,8 @@ public class paper : MonoBehaviour {
         GetComponent<Rigidbody>().AddForce(Vector3.up * upPower);
         while (Mathf.Abs(transform.position.x - pointB.transform.position.x) > 0.1f)
         {
-            float _x = transform.position.x;
-            float size = transform.localScale.x;
-            _x = Mathf.Lerp(transform.position.x, pointB.transform.position.x, xSpeed);
-            size = Mathf.Lerp(transform.localScale.x, 0.5f, xSpeed);
+            float _x = Mathf.Lerp(transform.position.x, pointB.transform.position.x, xSpeed);
+            float size = Mathf.Lerp(transform.localScale.x, 0.5f, xSpeed);
             // Z is forced to 0 on every step.
             transform.position = new Vector3(_x, transform.position.y, 0);
             transform.localScale = new Vector3(size, size, size);
@@ -68,10 +66,8 @@ public class paper : MonoBehaviour {
         GetComponent<Rigidbody>().AddForce(Vector3.up * upPower);
         while (Mathf.Abs(transform.position.x - pointB.transform.position.x) > 0.1f)
         {
-            float _x = transform.position.x;
-            float size = transform.localScale.x;
-            _x = Mathf.Lerp(transform.position.x, pointB.transform.position.x, xSpeed);
-            size = Mathf.Lerp(transform.localScale.x, 1f, xSpeed);
+            float _x = Mathf.Lerp(transform.position.x, pointB.transform.position.x, xSpeed);
+            float size = Mathf.Lerp(transform.localScale.x, 1f, xSpeed);
             transform.position = new Vector3(_x, transform.position.y, 0);
             transform.localScale = new Vector3(size, size, size);
             yield return new WaitForEndOfFrame();

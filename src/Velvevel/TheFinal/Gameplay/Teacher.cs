@@ -67,8 +67,7 @@ namespace Velvevel.TheFinal.Gameplay {
         /// only orientation[0..2] is ever used.
         /// </summary>
         IEnumerator randomlySelect () {
-            float wait;
-            wait = Random.Range(1.0f, 5.0f);
+            float wait = Random.Range(1.0f, 5.0f);
             while (true) {
                 yield return new WaitForSeconds(wait);
                 wait = Random.Range(1.0f, 5.0f);
